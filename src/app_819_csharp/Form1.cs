@@ -667,7 +667,7 @@ namespace app_819_csharp
         private System.Windows.Forms.Timer timerDrvSpace;
         private int devid;
         private Thread[] threadRecord;
-        private bool[] vidsys_pal;
+        private bool[] vidsys_pal = new bool[4];
         private int numboards;
         private List<ToolStripMenuItem> deviceMenu;
         private List<Panel> selected;
@@ -1179,7 +1179,7 @@ namespace app_819_csharp
                         else if (rectype[channel] == RECTYPE.RECTYPE_MP4)
                         {
                             // The frame duration is counted in the track's 90000-tick timescale.
-                            Mp4Muxer.mp4_write_track(mp4, (uint)mp4videotrack, buf.buf, (uint)buf.length, pal ? 4000U : 3003U);
+                            Mp4Muxer.mp4_write_track(mp4, (uint)mp4videotrack, buf.buf, (uint)buf.length, pal ? 3600U : 3003U);
                         }
                         else
                         {

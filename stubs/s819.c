@@ -7,13 +7,13 @@
  */
 #define _GNU_SOURCE
 #include <dlfcn.h>
+#include <errno.h>
 #include <pthread.h>
 #include <stdint.h>
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
 #include <time.h>
-#include <unistd.h>
 
 enum { ECODE_OK = 0, ECODE_ILLEGAL_CHAN = 5, ECODE_INVALID_HCNODE = 10, ECODE_DATA_TIMEOUT = 15,
        ECODE_START_STRM = 18 };
@@ -69,6 +69,28 @@ static S819_CHAN modes[MAX_CHANS + 1];
 static unsigned int sensitivity[MAX_CHANS + 1] = { [0 ... MAX_CHANS] = 3 };
 static MVFlagCallback mvcallback;
 static void *mvcontext;
+
+static void add_ns(struct timespec *t, long ns)
+{
+    t->tv_nsec += ns;
+    t->tv_sec += t->tv_nsec / 1000000000L;
+    t->tv_nsec %= 1000000000L;
+}
+
+/* Mono's signals to threads that run managed code cut sleeps short, so sleeps go to a deadline. */
+static void sleep_until(const struct timespec *t)
+{
+    while (clock_nanosleep(CLOCK_MONOTONIC, TIMER_ABSTIME, t, NULL) == EINTR)
+        ;
+}
+
+static void sleep_ms(long ms)
+{
+    struct timespec t;
+    clock_gettime(CLOCK_MONOTONIC, &t);
+    add_ns(&t, ms * 1000000L);
+    sleep_until(&t);
+}
 
 static int boards(void)
 {
@@ -289,7 +311,7 @@ int S819_WaitBuffer(node *n, BUFFER *buf)
     }
     if (!(n->running & SMASK(STREAM_H264_PRI))) {
         pthread_mutex_unlock(&lock);
-        usleep(100 * 1000);
+        sleep_ms(100);
         return ECODE_DATA_TIMEOUT;
     }
     long start, end;
@@ -311,15 +333,11 @@ int S819_WaitBuffer(node *n, BUFFER *buf)
     /* Parameter sets come out with the picture that follows them, so only pictures take a frame time. */
     if (type != 7 && type != 8) {
         n->frames++;
-        n->due.tv_nsec += 1000000000L / fps;
-        if (n->due.tv_nsec >= 1000000000L) {
-            n->due.tv_sec++;
-            n->due.tv_nsec -= 1000000000L;
-        }
+        add_ns(&n->due, 1000000000L / fps);
     }
     pthread_mutex_unlock(&lock);
     if (type != 7 && type != 8)
-        clock_nanosleep(CLOCK_MONOTONIC, TIMER_ABSTIME, &due, NULL);
+        sleep_until(&due);
     return ECODE_OK;
 }
 
@@ -361,7 +379,7 @@ static void *mvflag_thread(void *arg)
                 data.evendata[r * 2 + c / 8] |= 1 << (c % 8);
         if (cb)
             cb(nch, &data, context);
-        usleep(250 * 1000);
+        sleep_ms(250);
     }
     return NULL;
 }

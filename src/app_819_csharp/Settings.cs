@@ -170,18 +170,18 @@ namespace app_819_csharp
             // 
             // radNTSC
             // 
-            this.radNTSC.AutoSize = true;
             this.radNTSC.Location = new System.Drawing.Point(10, 18);
             this.radNTSC.Name = "radNTSC";
+            this.radNTSC.Size = new System.Drawing.Size(70, 20);
             this.radNTSC.TabIndex = 11;
             this.radNTSC.Text = "NTSC";
             this.radNTSC.CheckedChanged += new System.EventHandler(this.setting_Changed);
             // 
             // radPAL
             // 
-            this.radPAL.AutoSize = true;
             this.radPAL.Location = new System.Drawing.Point(90, 18);
             this.radPAL.Name = "radPAL";
+            this.radPAL.Size = new System.Drawing.Size(70, 20);
             this.radPAL.TabIndex = 12;
             this.radPAL.Text = "PAL";
             this.radPAL.CheckedChanged += new System.EventHandler(this.setting_Changed);
@@ -200,27 +200,27 @@ namespace app_819_csharp
             // 
             // radioQCIF
             // 
-            this.radioQCIF.AutoSize = true;
             this.radioQCIF.Location = new System.Drawing.Point(10, 18);
             this.radioQCIF.Name = "radioQCIF";
+            this.radioQCIF.Size = new System.Drawing.Size(60, 20);
             this.radioQCIF.TabIndex = 14;
             this.radioQCIF.Text = "QCIF";
             this.radioQCIF.CheckedChanged += new System.EventHandler(this.setting_Changed);
             // 
             // radioCIF
             // 
-            this.radioCIF.AutoSize = true;
             this.radioCIF.Location = new System.Drawing.Point(80, 18);
             this.radioCIF.Name = "radioCIF";
+            this.radioCIF.Size = new System.Drawing.Size(60, 20);
             this.radioCIF.TabIndex = 15;
             this.radioCIF.Text = "CIF";
             this.radioCIF.CheckedChanged += new System.EventHandler(this.setting_Changed);
             // 
             // radioD1
             // 
-            this.radioD1.AutoSize = true;
             this.radioD1.Location = new System.Drawing.Point(150, 18);
             this.radioD1.Name = "radioD1";
+            this.radioD1.Size = new System.Drawing.Size(60, 20);
             this.radioD1.TabIndex = 16;
             this.radioD1.Text = "D1";
             this.radioD1.CheckedChanged += new System.EventHandler(this.setting_Changed);
@@ -240,36 +240,36 @@ namespace app_819_csharp
             // 
             // radioAviV
             // 
-            this.radioAviV.AutoSize = true;
             this.radioAviV.Location = new System.Drawing.Point(10, 18);
             this.radioAviV.Name = "radioAviV";
+            this.radioAviV.Size = new System.Drawing.Size(95, 20);
             this.radioAviV.TabIndex = 18;
             this.radioAviV.Text = "AVI video";
             this.radioAviV.CheckedChanged += new System.EventHandler(this.setting_Changed);
             // 
             // radioAviAV
             // 
-            this.radioAviAV.AutoSize = true;
             this.radioAviAV.Location = new System.Drawing.Point(110, 18);
             this.radioAviAV.Name = "radioAviAV";
+            this.radioAviAV.Size = new System.Drawing.Size(120, 20);
             this.radioAviAV.TabIndex = 19;
             this.radioAviAV.Text = "AVI audio+video";
             this.radioAviAV.CheckedChanged += new System.EventHandler(this.setting_Changed);
             // 
             // radioMp4
             // 
-            this.radioMp4.AutoSize = true;
             this.radioMp4.Location = new System.Drawing.Point(10, 42);
             this.radioMp4.Name = "radioMp4";
+            this.radioMp4.Size = new System.Drawing.Size(95, 20);
             this.radioMp4.TabIndex = 20;
             this.radioMp4.Text = "MP4";
             this.radioMp4.CheckedChanged += new System.EventHandler(this.setting_Changed);
             // 
             // radio264
             // 
-            this.radio264.AutoSize = true;
             this.radio264.Location = new System.Drawing.Point(110, 42);
             this.radio264.Name = "radio264";
+            this.radio264.Size = new System.Drawing.Size(95, 20);
             this.radio264.TabIndex = 21;
             this.radio264.Text = "H.264";
             this.radio264.CheckedChanged += new System.EventHandler(this.setting_Changed);

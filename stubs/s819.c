@@ -23,7 +23,8 @@ enum { RES_QCIF, RES_CIF, RES_D1 };
 enum { STREAM_H264_PRI, STREAM_H264_SEC, STREAM_JPEG, STREAM_YUV, STREAM_AUDIO, STREAM_MV };
 #define SMASK(t) (1 << (t))
 #define CHANS_PER_BOARD 16
-#define MAX_CHANS (8 * CHANS_PER_BOARD)
+#define MAX_BOARDS 16
+#define MAX_CHANS (MAX_BOARDS * CHANS_PER_BOARD)
 
 typedef struct { int tvs, bright, contrast, saturation, hue, sharpness, reserved[8]; } CHAN_MODE;
 typedef struct { int resolution, fps, gopSize, brCtrl, bitrate, reserved[8]; } STREAM_MODE_H264;
@@ -96,7 +97,7 @@ static int boards(void)
 {
     const char *s = getenv("S819_BOARDS");
     int n = s ? atoi(s) : 1;
-    return n < 0 ? 0 : n > 8 ? 8 : n;
+    return n < 0 ? 0 : n > MAX_BOARDS ? MAX_BOARDS : n;
 }
 
 static int valid_chan(int chan)

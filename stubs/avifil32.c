@@ -127,7 +127,7 @@ uint32_t AVIStreamSetFormat(avi_stream *s, int pos, const void *format, int size
 
 /* lStart and lSamples count in the stream's dwScale / dwRate; the header goes out with the first write. */
 uint32_t AVIStreamWrite(avi_stream *s, int start, int samples, const void *buf, int len, int flags,
-                        int *samples_written, int *bytes_written)
+                        void *samples_written, void *bytes_written)
 {
     avi_file *f = s->file;
     AVPacket *pkt;
@@ -149,13 +149,7 @@ uint32_t AVIStreamWrite(avi_stream *s, int start, int samples, const void *buf, 
     av_packet_rescale_ts(pkt, s->time_base, s->st->time_base);
     int ret = av_write_frame(f->oc, pkt);
     av_packet_free(&pkt);
-    if (ret < 0)
-        return AVIERR_FILEWRITE;
-    if (samples_written)
-        *samples_written = samples;
-    if (bytes_written)
-        *bytes_written = len;
-    return 0;
+    return ret < 0 ? AVIERR_FILEWRITE : 0;
 }
 
 uint32_t AVIStreamRelease(avi_stream *s)

@@ -1721,6 +1721,15 @@ namespace app_819_csharp
                         FrameGrabber.StopMVFlag(hCnode[i]);
                         this.bMVFlag[i] = false;
                     }
+                    if (this.bRec[i] == true)
+                    {
+                        bRec[i] = false;
+                        threadRecord[i].Join();
+                        threadRecord[i] = null;
+                    }
+                    picBox[i].Visible = false;
+                    bOn[i] = false;
+                    panels[i].Invalidate();
                     FrameGrabber.StopAll(hCnode[i]);
                     FrameGrabber.DetachStreams(hCnode[i]);
                     FrameGrabber.DeleteCnode(hCnode[i]);

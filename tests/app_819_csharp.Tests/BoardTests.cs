@@ -71,12 +71,20 @@ namespace app_819_csharp.Tests
         public void SecondBoardTakesThePanels()
         {
             Form1 form = Harness.Start(boards: 2);
+            string path = Harness.TempFile(".mp4");
             try
             {
                 IntPtr[] hCnode = Harness.Get<IntPtr[]>(form, "hCnode");
                 IntPtr first = hCnode[0];
                 Assert.True(Harness.Get<ToolStripMenuItem>(form, "devicesToolStripMenuItem").Visible);
+                Harness.ChooseFromChannel(form, 0, "previewStart");
+                Thread recording = Harness.StartRecording(form, 1, path);
+                Thread.Sleep(500);
                 Harness.Choose(form, "device2ToolStripMenuItem");
+                Assert.False(Harness.Get<bool[]>(form, "bOn")[0]);
+                Assert.False(Harness.Get<bool[]>(form, "bRec")[1]);
+                Assert.False(recording.IsAlive);
+                Assert.Contains("codec_name=h264", Harness.Probe(path, "-show_entries stream=codec_name"));
                 Assert.Equal(1, Harness.Get<int>(form, "current_board"));
                 Assert.True(Harness.Get<ToolStripMenuItem>(form, "device2ToolStripMenuItem").Checked);
                 Assert.False(Harness.Get<ToolStripMenuItem>(form, "device1ToolStripMenuItem").Checked);
@@ -86,6 +94,7 @@ namespace app_819_csharp.Tests
             finally
             {
                 form.Close();
+                File.Delete(path);
             }
         }
 

@@ -88,16 +88,23 @@ namespace app_819_csharp.Tests
         /// </summary>
         public static double Record(Form1 form, int channel, string path, double seconds)
         {
-            Get<string[]>(form, "recfile")[channel] = path;
-            bool[] bRec = Get<bool[]>(form, "bRec");
             Stopwatch watch = Stopwatch.StartNew();
-            bRec[channel] = true;
-            Thread thread = new Thread(form.DoRecord);
-            thread.Start(channel);
+            Thread thread = StartRecording(form, channel, path);
             Thread.Sleep(TimeSpan.FromSeconds(seconds));
-            bRec[channel] = false;
+            Get<bool[]>(form, "bRec")[channel] = false;
             thread.Join();
             return watch.Elapsed.TotalSeconds;
+        }
+
+        /// <summary>Starts recording channel as Record's menu item does, past its save dialog.</summary>
+        public static Thread StartRecording(Form1 form, int channel, string path)
+        {
+            Get<string[]>(form, "recfile")[channel] = path;
+            Get<bool[]>(form, "bRec")[channel] = true;
+            Thread thread = new Thread(form.DoRecord);
+            Get<Thread[]>(form, "threadRecord")[channel] = thread;
+            thread.Start(channel);
+            return thread;
         }
 
         public static string TempFile(string extension)

@@ -1,8 +1,8 @@
 /*
  * Stand-in for s819.dll, the driver of the 819 capture board (16 channels a board), for running
  * the program without the board. It is not a driver: the YUV preview draws nothing, the primary
- * H.264 stream replays a sample file made by the Makefile, and motion flags are a block of cells
- * that moves. The number of boards is the environment variable S819_BOARDS (default 1).
+ * H.264 stream replays a sample file made by the Makefile, the audio stream is a 500 Hz tone
+ * (8000 Hz, 16-bit mono, 20 ms a buffer), and motion flags are a block of cells that moves. The number of boards is the environment variable S819_BOARDS (default 1).
  * Each start and stop of a stream or of motion flags, and each SetMode, is logged on stderr.
  */
 #define _GNU_SOURCE
@@ -25,6 +25,7 @@ enum { STREAM_H264_PRI, STREAM_H264_SEC, STREAM_JPEG, STREAM_YUV, STREAM_AUDIO, 
 #define CHANS_PER_BOARD 16
 #define MAX_BOARDS 16
 #define MAX_CHANS (MAX_BOARDS * CHANS_PER_BOARD)
+#define AUDIO_SAMPLES 160
 
 typedef struct { int tvs, bright, contrast, saturation, hue, sharpness, reserved[8]; } CHAN_MODE;
 typedef struct { int resolution, fps, gopSize, brCtrl, bitrate, reserved[8]; } STREAM_MODE_H264;
@@ -60,6 +61,8 @@ typedef struct node {
     long size, pos;
     uint32_t frames;
     struct timespec due;        /* when the next picture is handed out */
+    struct timespec audio_due;  /* when the next audio buffer is handed out */
+    uint32_t samples;
     pthread_t mvthread;
     int mvrunning;
 } node;
@@ -76,6 +79,11 @@ static void add_ns(struct timespec *t, long ns)
     t->tv_nsec += ns;
     t->tv_sec += t->tv_nsec / 1000000000L;
     t->tv_nsec %= 1000000000L;
+}
+
+static int before(const struct timespec *a, const struct timespec *b)
+{
+    return a->tv_sec < b->tv_sec || (a->tv_sec == b->tv_sec && a->tv_nsec < b->tv_nsec);
 }
 
 /* Mono's signals to threads that run managed code cut sleeps short, so sleeps go to a deadline. */
@@ -249,6 +257,10 @@ static int set_running(node *n, int streams, int on)
             ret = ECODE_START_STRM;
         }
     }
+    if (on && (changed & SMASK(STREAM_AUDIO))) {
+        n->samples = 0;
+        clock_gettime(CLOCK_MONOTONIC, &n->audio_due);
+    }
     if (on)
         n->running |= changed;
     else
@@ -310,10 +322,30 @@ int S819_WaitBuffer(node *n, BUFFER *buf)
         pthread_mutex_unlock(&lock);
         return ECODE_INVALID_HCNODE;
     }
-    if (!(n->running & SMASK(STREAM_H264_PRI))) {
+    int video = n->running & SMASK(STREAM_H264_PRI);
+    if (!video && !(n->running & SMASK(STREAM_AUDIO))) {
         pthread_mutex_unlock(&lock);
         sleep_ms(100);
         return ECODE_DATA_TIMEOUT;
+    }
+    if (!video || (n->running & SMASK(STREAM_AUDIO) && before(&n->audio_due, &n->due))) {
+        struct timespec due = n->audio_due;
+        memset(buf, 0, sizeof *buf);
+        buf->chan = n->chan;
+        buf->stream = STREAM_AUDIO;
+        buf->length = AUDIO_SAMPLES * 2;
+        buf->buf = malloc(buf->length);
+        for (int i = 0; i < AUDIO_SAMPLES; i++) {
+            int16_t v = (n->samples + i) / 8 % 2 ? 4000 : -4000;
+            buf->buf[2 * i] = v & 0xff;
+            buf->buf[2 * i + 1] = (v >> 8) & 0xff;
+        }
+        buf->PresentationTime = n->samples / 8;
+        n->samples += AUDIO_SAMPLES;
+        add_ns(&n->audio_due, AUDIO_SAMPLES * 1000000000L / 8000);
+        pthread_mutex_unlock(&lock);
+        sleep_until(&due);
+        return ECODE_OK;
     }
     long start, end;
     next_unit(n, &start, &end);

@@ -1121,7 +1121,8 @@ namespace app_819_csharp
             // Stream calls take the panel index plus one. SetMode, AttachStreams, GetSignalStatus
             // and GetMotionSensitivity take the board-wide number current_board * 16 + index + 1.
             // On board 1, panel 3 is 20 there but 4 here.
-            FrameGrabber.StartStreams(hCnode[channel], channel + 1, FrameGrabber.SMASK(FrameGrabber.S819_STREAM_TYPE.STREAM_H264_PRI));
+            int streams = FrameGrabber.SMASK(FrameGrabber.S819_STREAM_TYPE.STREAM_H264_PRI) | (bAudio ? FrameGrabber.SMASK(FrameGrabber.S819_STREAM_TYPE.STREAM_AUDIO) : 0);
+            FrameGrabber.StartStreams(hCnode[channel], channel + 1, streams);
             // The loop ends only when bRec is cleared, by the UI, the disk-space timer or the size
             // check below. The file is finalized after the loop, so stopping must clear the flag
             // rather than end the thread.
@@ -1217,9 +1218,9 @@ namespace app_819_csharp
                 writer.Close();
                 fs.Close();
             }
-            // The H.264 stream is stopped only after the file is closed, matching the StartStreams
+            // The streams are stopped only after the file is closed, matching the StartStreams
             // call before the loop.
-            FrameGrabber.StopStreams(hCnode[channel], channel + 1, FrameGrabber.SMASK(FrameGrabber.S819_STREAM_TYPE.STREAM_H264_PRI));
+            FrameGrabber.StopStreams(hCnode[channel], channel + 1, streams);
             Console.WriteLine("Debug. record thread ended\n");
         }
 
@@ -1778,10 +1779,11 @@ namespace app_819_csharp
             for (int i = 0; i < 16; i++)
             {
                 int chan_num = (current_board * 16) + i + 1;
-                // Both the YUV preview stream and the primary H.264 stream are attached here. The
-                // menu handlers and DoRecord then only start and stop them.
+                // The YUV preview, primary H.264 and audio streams are attached here. The menu
+                // handlers and DoRecord then only start and stop them.
                 int attr = FrameGrabber.SMASK(FrameGrabber.S819_STREAM_TYPE.STREAM_YUV);
                 attr |= FrameGrabber.SMASK(FrameGrabber.S819_STREAM_TYPE.STREAM_H264_PRI);
+                attr |= FrameGrabber.SMASK(FrameGrabber.S819_STREAM_TYPE.STREAM_AUDIO);
                 FrameGrabber.AttachStreams(hCnode[i], chan_num, attr);
             }
             int panelIndex = 0;

@@ -104,7 +104,7 @@ namespace app_819_csharp.Tests
             try
             {
                 Harness.Get<Form1.RECTYPE[]>(form, "rectype")[4] = Form1.RECTYPE.RECTYPE_AVI_AV;
-                Harness.Record(form, 4, path, 1.0);
+                double seconds = Harness.Record(form, 4, path, 1.0);
                 string probe = Harness.Probe(path, "-show_entries stream=codec_name,height,r_frame_rate,sample_rate,channels");
                 Assert.Contains("codec_name=h264", probe);
                 Assert.Equal(576, Harness.Value(probe, "height"));
@@ -112,6 +112,7 @@ namespace app_819_csharp.Tests
                 Assert.Contains("codec_name=pcm_s16le", probe);
                 Assert.Equal(8000, Harness.Value(probe, "sample_rate"));
                 Assert.Equal(1, Harness.Value(probe, "channels"));
+                AssertFrames(Harness.Probe(path, "-select_streams a -count_packets -show_entries stream=nb_read_packets"), "nb_read_packets", seconds, 50);
             }
             finally
             {

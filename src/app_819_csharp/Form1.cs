@@ -1115,6 +1115,8 @@ namespace app_819_csharp
                 catch (Exception e)
                 {
                     Console.Write(e.Message);
+                    bRec[channel] = false;
+                    Invalidate();
                     return;
                 }
             }

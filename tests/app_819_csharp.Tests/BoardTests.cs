@@ -113,6 +113,8 @@ namespace app_819_csharp.Tests
                 Assert.Contains("codec_name=h264", probe);
                 Assert.Equal(704, Harness.Value(probe, "width"));
                 Assert.Equal(480, Harness.Value(probe, "height"));
+                Assert.True(Harness.StartRecording(form, 2, Path.Combine(path, "clip.h264")).Join(5000));
+                Assert.False(Harness.Get<bool[]>(form, "bRec")[2]);
             }
             finally
             {

@@ -1543,10 +1543,10 @@ namespace app_819_csharp
                 if (saveFile1.ShowDialog() != DialogResult.OK)
                     return;
                 string fileName = saveFile1.FileName;
-                // The drive is taken from the first character of the path, so a path like
-                // "D:\clip.mp4" checks drive D.
-                DriveInfo fileDrive = new DriveInfo((string)fileName[0].ToString());
-                switch (fileDrive.DriveType)
+                // A path like "\\server\share\clip.mp4" is a network share. Otherwise the drive is
+                // taken from the first character of the path, so "D:\clip.mp4" checks drive D.
+                DriveType driveType = fileName.StartsWith(@"\\") ? DriveType.Network : new DriveInfo((string)fileName[0].ToString()).DriveType;
+                switch (driveType)
                 {
                     // CD-ROM and network targets are refused; every other drive type is accepted.
                     case DriveType.CDRom:

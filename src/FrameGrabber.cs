@@ -24,7 +24,7 @@ public class FrameGrabber
     public const Int32 ECODE_NO_CHANS           = (ECODE_BASE + 4);
     public const Int32 ECODE_ILLEGAL_CHAN       = (ECODE_BASE + 5);
     public const Int32 ECODE_SETVD              = (ECODE_BASE + 6);
-    public const Int32 ECODE_CHAN_PARAM         = (ECODE_BASE + 700);
+    public const Int32 ECODE_CHAN_PARAM         = (ECODE_BASE + 7);
     public const Int32 ECODE_SETVSP             = (ECODE_BASE + 8);
     public const Int32 ECODE_SETVSS             = (ECODE_BASE + 9);
     public const Int32 ECODE_INVALID_HCNODE     = (ECODE_BASE + 10);

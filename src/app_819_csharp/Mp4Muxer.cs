@@ -26,7 +26,7 @@ namespace app_819_csharp
         [DllImport("sraymp4.dll", SetLastError = true)]
         public static extern IntPtr mp4_file_name_ascii(IntPtr mux, string fname);
 
-        [DllImport("sraymp4.dll", SetLastError = true)]
+        [DllImport("sraymp4.dll", SetLastError = true, CharSet = CharSet.Unicode)]
         public static extern IntPtr mp4_file_name_unicode(IntPtr mux, string fname);
 
         [DllImport("sraymp4.dll", SetLastError = true)]

@@ -2237,6 +2237,9 @@ namespace app_819_csharp
                     {
                         // Clearing the flag ends DoRecord's loop, which then closes the file.
                         bRec[devid] = false;
+                        picBox[devid].Visible = false;
+                        threadRecord[devid].Join();
+                        threadRecord[devid] = null;
                         shouldWarn = true;
                     }
                 }

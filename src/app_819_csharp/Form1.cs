@@ -952,7 +952,11 @@ namespace app_819_csharp
                 panels[i].Height = height;
                 panels[i].Width = width;
                 panels[i].Invalidate();
+                mvdata[i].mutex.WaitOne();
+                if (mvdata[i].Canvas != null)
+                    mvdata[i].Canvas.Dispose();
                 mvdata[i].Canvas = panels[i].CreateGraphics();
+                mvdata[i].mutex.ReleaseMutex();
                 mvdata[i].cell_width = width / 16;
                 mvdata[i].cell_height = height / 12;
             }

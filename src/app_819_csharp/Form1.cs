@@ -2037,6 +2037,7 @@ namespace app_819_csharp
             List<Rectangle> rects= new List<Rectangle>();
             // The 24 bytes cover a 16 x 12 grid, two bytes per grid row. That is 24 x 8 = 192
             // cells, the same count mvrects is sized for.
+            MVFlagMutex.WaitOne();
             for(int i=0; i < 24; i++)
             {
                 //if row is even, columns 0-7. if row is odd, columns 8-15
@@ -2058,6 +2059,7 @@ namespace app_819_csharp
                     }
                 }
             }
+            MVFlagMutex.ReleaseMutex();
             
             if(rects.Count > 0)
             {

@@ -1043,6 +1043,13 @@ namespace app_819_csharp
                 // the AVI path.
                 vfw.AVIFileInit();
                 hr = vfw.AVIFileOpen(out pavi, recfile[channel], vfw.OpenFileMode.Write | vfw.OpenFileMode.Create, IntPtr.Zero);
+                if (hr != 0)
+                {
+                    vfw.AVIFileExit();
+                    bRec[channel] = false;
+                    Invalidate();
+                    return;
+                }
 
                 bih = new vfw.BITMAPINFOHEADER();
                 bih.biBitCount = 24;
@@ -1102,7 +1109,13 @@ namespace app_819_csharp
                     Invalidate();
                     return;
                 }
-                Mp4Muxer.mp4_file_name_ascii(mp4, recfile[channel]);
+                if (Mp4Muxer.mp4_file_name_ascii(mp4, recfile[channel]) == IntPtr.Zero)
+                {
+                    Mp4Muxer.mp4_delete(mp4);
+                    bRec[channel] = false;
+                    Invalidate();
+                    return;
+                }
                 // The track timescale is 90000 ticks per second. A frame of 3003 ticks gives 29.97
                 // fps, and 3600 gives 25 fps.
                 mp4videotrack = Mp4Muxer.mp4_video_track_create(mp4, Mp4Muxer.streamtypeAVC1, 90000, pal ? 3600U : 3003U, 0, (uint)width, (uint)height, 100, 31);              

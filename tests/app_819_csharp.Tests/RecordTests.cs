@@ -31,6 +31,8 @@ namespace app_819_csharp.Tests
                 string packets = Harness.Probe(path, "-show_entries packet=duration,flags");
                 Assert.DoesNotContain("duration=", packets.Replace("duration=3003", ""));
                 Assert.StartsWith("duration=3003\nflags=K", packets);
+                Assert.True(Harness.StartRecording(form, 0, Path.Combine(path, "clip.mp4")).Join(5000));
+                Assert.False(Harness.Get<bool[]>(form, "bRec")[0]);
             }
             finally
             {
@@ -88,6 +90,8 @@ namespace app_819_csharp.Tests
                 Assert.Equal(240, Harness.Value(probe, "height"));
                 Assert.Contains("r_frame_rate=30000/1001", probe);
                 AssertFrames(probe, "nb_frames", seconds, 30);
+                Assert.True(Harness.StartRecording(form, 3, Path.Combine(path, "clip.avi")).Join(5000));
+                Assert.False(Harness.Get<bool[]>(form, "bRec")[3]);
             }
             finally
             {

@@ -1579,10 +1579,10 @@ namespace app_819_csharp
                 // true. Setting it afterwards could let the thread exit at once.
                 this.bRec[devid] = true;
 
-                // A leftover thread object means an earlier recording was not joined. It is
-                // interrupted and replaced rather than restarted, because a Thread can be started
-                // only once.
-                if (threadRecord[devid] == null)
+                // A leftover thread that is still alive means an earlier recording was not joined.
+                // It is interrupted and replaced rather than restarted, because a Thread can be
+                // started only once.
+                if (threadRecord[devid] == null || !threadRecord[devid].IsAlive)
                 {
                     threadRecord[devid] = new Thread(DoRecord);
                 }

@@ -2,7 +2,8 @@
  * Stand-in for s819.dll, the driver of the 819 capture board (16 channels a board), for running
  * the program without the board. It is not a driver: the YUV preview draws nothing, the primary
  * H.264 stream replays a sample file made by the Makefile, the audio stream is a 500 Hz tone
- * (8000 Hz, 16-bit mono, 20 ms a buffer), and motion flags are a block of cells that moves. The number of boards is the environment variable S819_BOARDS (default 1).
+ * (8000 Hz, 16-bit mono, 20 ms a buffer), and motion flags are a block of cells that moves.
+ * The number of boards is the environment variable S819_BOARDS (default 1).
  * Each start and stop of a stream or of motion flags, and each SetMode, is logged on stderr.
  */
 #define _GNU_SOURCE
@@ -322,13 +323,13 @@ int S819_WaitBuffer(node *n, BUFFER *buf)
         pthread_mutex_unlock(&lock);
         return ECODE_INVALID_HCNODE;
     }
-    int video = n->running & SMASK(STREAM_H264_PRI);
-    if (!video && !(n->running & SMASK(STREAM_AUDIO))) {
+    int video = n->running & SMASK(STREAM_H264_PRI), audio = n->running & SMASK(STREAM_AUDIO);
+    if (!video && !audio) {
         pthread_mutex_unlock(&lock);
         sleep_ms(100);
         return ECODE_DATA_TIMEOUT;
     }
-    if (!video || (n->running & SMASK(STREAM_AUDIO) && before(&n->audio_due, &n->due))) {
+    if (!video || (audio && before(&n->audio_due, &n->due))) {
         struct timespec due = n->audio_due;
         memset(buf, 0, sizeof *buf);
         buf->chan = n->chan;

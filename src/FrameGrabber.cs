@@ -422,9 +422,7 @@ public class FrameGrabber
     /// </summary>
     public static int Enumerate(ref Int32 nChans)
     {
-        Int32 ret;
-        ret = S819_Enumerate(ref nChans);
-        return ret;
+        return S819_Enumerate(ref nChans);
     }
 
     /// <summary>
@@ -432,9 +430,7 @@ public class FrameGrabber
     /// </summary>
     public static int SetMode(int chan, ref S819_CHAN s819chan)
     {
-        Int32 ret;
-        ret = S819_SetMode(chan, ref s819chan);
-        return ret;
+        return S819_SetMode(chan, ref s819chan);
     }
 
     /// <summary>
@@ -469,9 +465,7 @@ public class FrameGrabber
     /// </summary>
     public static int StartStreams (IntPtr hCnode, int chan, int streams)
     {
-        Int32 ret;
-        ret = S819_StartStreams(hCnode, chan, streams);
-        return ret;
+        return S819_StartStreams(hCnode, chan, streams);
     }
 
     public static int StopStreams(IntPtr hCnode, int chan, int streams)
@@ -545,9 +539,7 @@ public class FrameGrabber
 
     public static int GetMotionSensitivity(int chan, out UInt32 mvsens)
     {
-		int iRet;
-        iRet = S819_GetMotionSensitivity(chan, out mvsens);
-        return iRet;
+        return S819_GetMotionSensitivity(chan, out mvsens);
     }
 
     /// <summary>

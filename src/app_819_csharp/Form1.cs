@@ -1338,9 +1338,7 @@ namespace app_819_csharp
             {
                 // Only group 0's video system is stored, and ChangeBoard copies it to all four
                 // groups on the next start.
-                Microsoft.Win32.RegistryKey tmp = Application.UserAppDataRegistry;
-                string key = vidsys_pal[0].ToString();
-                tmp.SetValue("vidsys", key);
+                Application.UserAppDataRegistry.SetValue("vidsys", vidsys_pal[0].ToString());
             }            
             catch (Exception ez)
             {
@@ -1562,7 +1560,7 @@ namespace app_819_csharp
                 string fileName = saveFile1.FileName;
                 // A path like "\\server\share\clip.mp4" is a network share. Otherwise the drive is
                 // taken from the first character of the path, so "D:\clip.mp4" checks drive D.
-                DriveType driveType = fileName.StartsWith(@"\\") ? DriveType.Network : new DriveInfo((string)fileName[0].ToString()).DriveType;
+                DriveType driveType = fileName.StartsWith(@"\\") ? DriveType.Network : new DriveInfo(fileName[0].ToString()).DriveType;
                 switch (driveType)
                 {
                     // CD-ROM and network targets are refused; every other drive type is accepted.
@@ -1667,7 +1665,7 @@ namespace app_819_csharp
             // marks the first run. A value that does not parse also counts as a first run.
             try
             {
-                bool var = bool.Parse(Application.UserAppDataRegistry.GetValue("vidsys").ToString());
+                bool.Parse(Application.UserAppDataRegistry.GetValue("vidsys").ToString());
                 firstRun = false;
             }
             catch
@@ -1973,7 +1971,7 @@ namespace app_819_csharp
             settings.grpResolution.Enabled = !bRec[0] && !anySel;
             settings.grpFormat.Enabled = !bRec[0] && !anySel;
             settings.grpEncode.Enabled = !bRec[0] && !anySel;
-            settings.channel = 0 - 1;
+            settings.channel = -1;
             settings.s819chan = s819chan[0];
             DialogResult res = settings.ShowDialog();
             if (res == DialogResult.OK)
@@ -2251,7 +2249,7 @@ namespace app_819_csharp
             {
                 if (bRec[devid] == true)
                 {
-                    DriveInfo fileDrive = new DriveInfo((string)recfile[devid][0].ToString());
+                    DriveInfo fileDrive = new DriveInfo(recfile[devid][0].ToString());
                     if (fileDrive.AvailableFreeSpace < (50 * (1024 * 1024)))
                     {
                         // Clearing the flag ends DoRecord's loop, which then closes the file.

@@ -978,7 +978,7 @@ namespace app_819_csharp
             bool pal = false;
             FrameGrabber.BUFFER buf = new FrameGrabber.BUFFER();
             vfw.WAVEFORMATEX wf;
-            bool mp4OrAvi;
+            bool bAvi;
             IntPtr mp4 = IntPtr.Zero;
             int mp4videotrack = 0;
             FileStream fs = null;
@@ -1027,14 +1027,12 @@ namespace app_819_csharp
                     }
                     break;
             }
-            // mp4OrAvi is true only for the two AVI types; MP4 and raw output take the branches
-            // below.
-            mp4OrAvi = (rectype[channel] == RECTYPE.RECTYPE_AVI_AV) || (rectype[channel] == RECTYPE.RECTYPE_AVI_VID);
+            bAvi = (rectype[channel] == RECTYPE.RECTYPE_AVI_AV) || (rectype[channel] == RECTYPE.RECTYPE_AVI_VID);
             if (rectype[channel] == RECTYPE.RECTYPE_AVI_AV)
             {
                 bAudio= true;
             }
-            if (mp4OrAvi)
+            if (bAvi)
             {
                 // The old file is removed first, so a previous recording under the same name
                 // leaves no data behind.
@@ -1155,7 +1153,7 @@ namespace app_819_csharp
                     long ul = 0;
                     if (bAudio && buf.stream == FrameGrabber.S819_STREAM_TYPE.STREAM_AUDIO)
                     {		// write audio data as normal MCP
-                        if (mp4OrAvi)
+                        if (bAvi)
                         {
                             // Flag 16 marks every audio chunk as a keyframe.
                             ul = 16;
@@ -1173,7 +1171,7 @@ namespace app_819_csharp
                     }
                     else if (buf.stream == FrameGrabber.S819_STREAM_TYPE.STREAM_H264_PRI)
                     {
-                        if (mp4OrAvi)
+                        if (bAvi)
                         {
                             // The size is read before this frame is written, so the check lags by
                             // one frame.
@@ -1214,7 +1212,7 @@ namespace app_819_csharp
                 }
             }
             // Containers are closed before the capture stream is stopped.
-            if (mp4OrAvi)
+            if (bAvi)
             {
                 vfw.AVIStreamRelease(strm);
                 if (strmAudio != IntPtr.Zero)
@@ -1393,7 +1391,7 @@ namespace app_819_csharp
             int chan = (int)pan.Tag;
             // Channels share a video system in groups of four, with one vidsys_pal entry per
             // group. For example, channel 6 is in group 1 with channels 4–7.
-            int sel_yes = chan / 4;
+            int group = chan / 4;
             // When the right-clicked panel is one of the selected panels, the multi-channel dialog
             // is used instead.
             foreach (Panel p in selected)
@@ -1460,7 +1458,7 @@ namespace app_819_csharp
                 bool anyOn = false;
                 // The video system can be changed only when no channel in the same group of four
                 // is previewing or recording.
-                for (int i = (sel_yes * 4); i < (sel_yes * 4) + 4; i++)
+                for (int i = (group * 4); i < (group * 4) + 4; i++)
                 {
                     if (bOn[i] == true || bRec[i] == true)
                     {
@@ -1500,11 +1498,11 @@ namespace app_819_csharp
                     }
                     if (settings.radNTSC.Checked)
                     {
-                        vidsys_pal[sel_yes] = false;
+                        vidsys_pal[group] = false;
                     }
                     else
                     {
-                        vidsys_pal[sel_yes] = true;
+                        vidsys_pal[group] = true;
                     }
                 }
 
@@ -1653,7 +1651,7 @@ namespace app_819_csharp
 
         private void Form1_Load(object sender, EventArgs e)
         {
-            int numd = 0;
+            int numchans = 0;
             int i;
             bool firstRun;
 
@@ -1686,10 +1684,10 @@ namespace app_819_csharp
                 Application.UserAppDataRegistry.SetValue("vidsys", vidsys_pal[0]);
             }
 
-            FrameGrabber.Enumerate(ref numd);  
+            FrameGrabber.Enumerate(ref numchans);  
             // Enumerate reports channels, 16 per board. 32 gives 2 boards, while fewer than 16
             // gives 0 and closes the form.
-            numboards = numd / 16;
+            numboards = numchans / 16;
             if (numboards == 0)
             {
                 MessageBox.Show("Sorry, no 819 device(s) detected", "Error");
@@ -1979,7 +1977,7 @@ namespace app_819_csharp
                 foreach (Panel p in selected)
                 {
                     int chan = (int)p.Tag;
-                    int sel_yes = chan / 4;
+                    int group = chan / 4;
                     int chan_num = (current_board * 16) + chan + 1;
                     settings.ApplySettings();
 
@@ -2008,11 +2006,11 @@ namespace app_819_csharp
                     }
                     if (settings.radNTSC.Checked)
                     {
-                        vidsys_pal[sel_yes] = false;
+                        vidsys_pal[group] = false;
                     }
                     else
                     {
-                        vidsys_pal[sel_yes] = true;
+                        vidsys_pal[group] = true;
                     }
                 }
             }
@@ -2060,13 +2058,13 @@ namespace app_819_csharp
                     int mask = (int)(Math.Pow(2, j));
                     if( (cstate.rawMVData[i] & mask) > 0)
                     {
-                        int width, height;
+                        int x, y;
                         // Rectangles are in panel pixels, so they depend on cell_width and
                         // cell_height being refreshed on every resize. With a 352 x 240 panel a
                         // cell is 22 x 20, and column 10 of row 1 starts at (220, 20).
-                        width = ((i % 2) == 0) ? j * cstate.cell_width : (j + 8) * cstate.cell_width;
-                        height = (i / 2) * cstate.cell_height;
-                        rects.Add(new Rectangle(width, height, cstate.cell_width, cstate.cell_height));
+                        x = ((i % 2) == 0) ? j * cstate.cell_width : (j + 8) * cstate.cell_width;
+                        y = (i / 2) * cstate.cell_height;
+                        rects.Add(new Rectangle(x, y, cstate.cell_width, cstate.cell_height));
                     }
                 }
             }

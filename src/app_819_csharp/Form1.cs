@@ -706,7 +706,7 @@ namespace app_819_csharp
             labelStat = new Label[16];
             hCnode = new IntPtr[16];
             s819chan = new FrameGrabber.S819_CHAN[16];
-            mvrects = new Rectangle[24 * 8];
+            mvrects = new Rectangle[FrameGrabber.MV_NUM_BYTES * 8];
 
             panels = new List<Panel>();
             panels.Add(panel1);
@@ -888,8 +888,8 @@ namespace app_819_csharp
                 mvdata[i].Canvas = panels[i].CreateGraphics();
                 // The motion grid is 16 x 12 cells, so a 352 x 240 panel gives 22 x 20 pixel
                 // cells. The drawing surface is taken again so overlays match the new size.
-                mvdata[i].cell_width = width / 16;
-                mvdata[i].cell_height = height / 12;
+                mvdata[i].cell_width = width / FrameGrabber.MV_NUM_COLS;
+                mvdata[i].cell_height = height / FrameGrabber.MV_NUM_ROWS;
             }
         }
         private void Form1_Resize(object sender, EventArgs e)
@@ -957,8 +957,8 @@ namespace app_819_csharp
                     mvdata[i].Canvas.Dispose();
                 mvdata[i].Canvas = panels[i].CreateGraphics();
                 mvdata[i].mutex.ReleaseMutex();
-                mvdata[i].cell_width = width / 16;
-                mvdata[i].cell_height = height / 12;
+                mvdata[i].cell_width = width / FrameGrabber.MV_NUM_COLS;
+                mvdata[i].cell_height = height / FrameGrabber.MV_NUM_ROWS;
             }
             Invalidate();                        
         }
@@ -1177,7 +1177,7 @@ namespace app_819_csharp
                             // one frame.
                             System.IO.FileInfo fi = new System.IO.FileInfo(recfile[channel]);
                             long aviFileSize = fi.Length;
-                            if (buf.ftype == 3)
+                            if (buf.ftype == FrameGrabber.FTYPE_IFRAME)
                             {	// set keyframe
                                 ul = 16;
                             }
@@ -2035,7 +2035,7 @@ namespace app_819_csharp
             MVFlagMutex.WaitOne();
             // Only 24 bytes are copied, which is the grid ThreadProc walks. The caller's structure
             // is not kept after the callback returns.
-            Array.Copy(pdata.evendata, mvdata[chanIndex].rawMVData, 24);
+            Array.Copy(pdata.evendata, mvdata[chanIndex].rawMVData, FrameGrabber.MV_NUM_BYTES);
             MVFlagMutex.ReleaseMutex();
             ThreadPool.QueueUserWorkItem(new WaitCallback(ThreadProc), mvdata[chanIndex]);
 
@@ -2047,7 +2047,7 @@ namespace app_819_csharp
             // The 24 bytes cover a 16 x 12 grid, two bytes per grid row. That is 24 x 8 = 192
             // cells, the same count mvrects is sized for.
             MVFlagMutex.WaitOne();
-            for(int i=0; i < 24; i++)
+            for(int i=0; i < FrameGrabber.MV_NUM_BYTES; i++)
             {
                 //if row is even, columns 0-7. if row is odd, columns 8-15
                 for(int j=0; j < 8; j++)

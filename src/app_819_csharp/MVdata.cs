@@ -20,7 +20,7 @@ namespace app_819_csharp
         public MVdata()
         {
             pen = new Pen(Color.White, 1);
-            rawMVData = new byte[24];
+            rawMVData = new byte[FrameGrabber.MV_NUM_BYTES];
             // Created unowned, so no thread holds it until WaitOne is called.
             mutex = new Mutex();
         }

@@ -700,12 +700,12 @@ namespace app_819_csharp
             stopw.Start();
             this.top_origin = this.Top;
             this.left_origin = this.Left;
-            picBox = new PictureBox[16];
+            picBox = new PictureBox[FrameGrabber.MAX_CHANNELS];
             deviceMenu = new List<ToolStripMenuItem>();
             selected = new List<Panel>();
-            labelStat = new Label[16];
-            hCnode = new IntPtr[16];
-            s819chan = new FrameGrabber.S819_CHAN[16];
+            labelStat = new Label[FrameGrabber.MAX_CHANNELS];
+            hCnode = new IntPtr[FrameGrabber.MAX_CHANNELS];
+            s819chan = new FrameGrabber.S819_CHAN[FrameGrabber.MAX_CHANNELS];
             mvrects = new Rectangle[FrameGrabber.MV_NUM_BYTES * 8];
 
             panels = new List<Panel>();
@@ -726,7 +726,7 @@ namespace app_819_csharp
             panels.Add(panel15);
             panels.Add(panel16);
 
-            mvdata = new MVdata[16];
+            mvdata = new MVdata[FrameGrabber.MAX_CHANNELS];
             // One video-system flag per group of four channels; false means NTSC.
             vidsys_pal = new bool[4];
             vidsys_pal[0] = false;
@@ -742,20 +742,20 @@ namespace app_819_csharp
             deviceMenu.Add(device6ToolStripMenuItem);
             deviceMenu.Add(device7ToolStripMenuItem);
             deviceMenu.Add(device8ToolStripMenuItem);
-            bOn = new bool[16];
-            bRec = new bool[16];
-            bMVFlag = new bool[16];
-            rectype = new RECTYPE[16];
+            bOn = new bool[FrameGrabber.MAX_CHANNELS];
+            bRec = new bool[FrameGrabber.MAX_CHANNELS];
+            bMVFlag = new bool[FrameGrabber.MAX_CHANNELS];
+            rectype = new RECTYPE[FrameGrabber.MAX_CHANNELS];
 
-            threadRecord = new Thread[16];
-            recfile = new String[16];
+            threadRecord = new Thread[FrameGrabber.MAX_CHANNELS];
+            recfile = new String[FrameGrabber.MAX_CHANNELS];
 
             MVFlagOnSelectedStripMenuItem.Visible = false;
             MVFlagOffAllStripMenuItem.Visible = false;
             MVFlagOffSelectedStripMenuItem4.Visible = false;
             MVFlagOnAllStripMenuItem.Visible = false;
             mInstance = new FrameGrabber.MVFlagCallback(MVFlagCB);
-            for (int i = 0; i < 16; i++)
+            for (int i = 0; i < FrameGrabber.MAX_CHANNELS; i++)
             {
                 threadRecord[i] = new Thread(DoRecord);
                 bOn[i] = false;
@@ -881,7 +881,7 @@ namespace app_819_csharp
                 return;
             if (mvdata == null)
                 return;
-            for (int i = 0; i < 16 && i < panels.Count; i++)
+            for (int i = 0; i < FrameGrabber.MAX_CHANNELS && i < panels.Count; i++)
             {
                 panels[i].Height = height;
                 panels[i].Width = width;
@@ -946,7 +946,7 @@ namespace app_819_csharp
                 Invalidate();
                 return;
             }
-            for (int i = 0; i < 16 && i < panels.Count; i++)
+            for (int i = 0; i < FrameGrabber.MAX_CHANNELS && i < panels.Count; i++)
             {
 
                 panels[i].Height = height;
@@ -1317,7 +1317,7 @@ namespace app_819_csharp
         {
             // Recordings are joined before StopAll and FrameGrabber.Close, so every file is
             // finalized while the handles are still valid.
-            for (int i = 0; i < 16; i++)
+            for (int i = 0; i < FrameGrabber.MAX_CHANNELS; i++)
             {
                 if (this.bRec[i] == true)
                 {
@@ -1436,7 +1436,7 @@ namespace app_819_csharp
             settings.trkBitrate.Value = s819chan[chan].psMode.bitrate;
             settings.grpResolution.Enabled = !bRec[chan];
             uint val;
-            FrameGrabber.GetMotionSensitivity((current_board * 16) + chan + 1, out val);
+            FrameGrabber.GetMotionSensitivity((current_board * FrameGrabber.MAX_CHANNELS) + chan + 1, out val);
             settings.trkSensitivity.Value = (int)val;
             settings.btnApply.Enabled = false;
             switch(rectype[chan])
@@ -1508,7 +1508,7 @@ namespace app_819_csharp
 
                 // This runs even when the dialog is cancelled, and each channel's standard is
                 // re-derived from its group's flag.
-                for (int i = 0; i < 16; i++)
+                for (int i = 0; i < FrameGrabber.MAX_CHANNELS; i++)
                 {
                     s819chan[i].cMode.tvs = (vidsys_pal[i / 4] == false) ? FrameGrabber.S819_TVSTANDARD.TVS_NTSC : FrameGrabber.S819_TVSTANDARD.TVS_PAL;
                 }
@@ -1655,7 +1655,7 @@ namespace app_819_csharp
             int i;
             bool firstRun;
 
-            for (i = 0; i < 16; i++)
+            for (i = 0; i < FrameGrabber.MAX_CHANNELS; i++)
             {
                 hCnode[i] = IntPtr.Zero;
             }
@@ -1687,7 +1687,7 @@ namespace app_819_csharp
             FrameGrabber.Enumerate(ref numchans);  
             // Enumerate reports channels, 16 per board. 32 gives 2 boards, while fewer than 16
             // gives 0 and closes the form.
-            numboards = numchans / 16;
+            numboards = numchans / FrameGrabber.MAX_CHANNELS;
             if (numboards == 0)
             {
                 MessageBox.Show("Sorry, no 819 device(s) detected", "Error");
@@ -1728,7 +1728,7 @@ namespace app_819_csharp
             }
             // The motion overlay is stopped before StopAll, and streams are detached before the
             // node is deleted. The handle is then zeroed so a later call skips this channel.
-            for (int i = 0; i < 16; i++)
+            for (int i = 0; i < FrameGrabber.MAX_CHANNELS; i++)
             {
                 if (this.hCnode[i] != IntPtr.Zero)
                 {
@@ -1754,7 +1754,7 @@ namespace app_819_csharp
             }
             current_board = devid;
 
-            for (int i = 0; i < 16; i++)
+            for (int i = 0; i < FrameGrabber.MAX_CHANNELS; i++)
             {
                  s819chan[i] = new FrameGrabber.S819_CHAN();
                  FrameGrabber.SetMode(0, ref s819chan[i]);
@@ -1774,9 +1774,9 @@ namespace app_819_csharp
                 Console.WriteLine(ex.ToString());
             }
 
-            for (int i = 0; i < 16; i++)
+            for (int i = 0; i < FrameGrabber.MAX_CHANNELS; i++)
             {
-                int chan_num = (current_board * 16) + i + 1;
+                int chan_num = (current_board * FrameGrabber.MAX_CHANNELS) + i + 1;
                 this.s819chan[i].cMode.tvs = (vidsys_pal[0] == false) ? FrameGrabber.S819_TVSTANDARD.TVS_NTSC : FrameGrabber.S819_TVSTANDARD.TVS_PAL;
                 // Each channel previews into its own panel's window handle.
                 this.s819chan[i].usMode.hwnd = panels[i].Handle;
@@ -1787,13 +1787,13 @@ namespace app_819_csharp
                 this.s819chan[i].jsMode.fps = (s819chan[i].cMode.tvs == FrameGrabber.S819_TVSTANDARD.TVS_NTSC) ? 30 : 25;
                 FrameGrabber.SetMode(chan_num, ref this.s819chan[i]);
             }
-            for (int i = 0; i < 16; i++)
+            for (int i = 0; i < FrameGrabber.MAX_CHANNELS; i++)
             {
                 this.hCnode[i] = FrameGrabber.CreateCnode();
             }
-            for (int i = 0; i < 16; i++)
+            for (int i = 0; i < FrameGrabber.MAX_CHANNELS; i++)
             {
-                int chan_num = (current_board * 16) + i + 1;
+                int chan_num = (current_board * FrameGrabber.MAX_CHANNELS) + i + 1;
                 // The YUV preview, primary H.264 and audio streams are attached here. The menu
                 // handlers and DoRecord then only start and stop them.
                 int attr = FrameGrabber.SMASK(FrameGrabber.S819_STREAM_TYPE.STREAM_YUV);
@@ -1918,7 +1918,7 @@ namespace app_819_csharp
             settings.grpResolution.Enabled = !bRec[0];
 
             uint val;
-            FrameGrabber.GetMotionSensitivity((current_board * 16) + 0 + 1, out val);
+            FrameGrabber.GetMotionSensitivity((current_board * FrameGrabber.MAX_CHANNELS) + 1, out val);
             settings.trkSensitivity.Value = (int)val;
 
             settings.btnApply.Enabled = false;
@@ -1941,7 +1941,7 @@ namespace app_819_csharp
 
             // anyOn covers all 16 channels here, so the video-system group is locked if any
             // channel is active.
-            for (i = 0; i < 16; i++)
+            for (i = 0; i < FrameGrabber.MAX_CHANNELS; i++)
             {
                 if (bOn[i] == true || bRec[i] == true)
                 {
@@ -1978,7 +1978,7 @@ namespace app_819_csharp
                 {
                     int chan = (int)p.Tag;
                     int group = chan / 4;
-                    int chan_num = (current_board * 16) + chan + 1;
+                    int chan_num = (current_board * FrameGrabber.MAX_CHANNELS) + chan + 1;
                     settings.ApplySettings();
 
                     // The window handle is kept across the copy, so each channel keeps previewing
@@ -2015,7 +2015,7 @@ namespace app_819_csharp
                 }
             }
 
-            for (i = 0; i < 16; i++)
+            for (i = 0; i < FrameGrabber.MAX_CHANNELS; i++)
             {
                 s819chan[i].cMode.tvs = (vidsys_pal[i / 4] == false) ? FrameGrabber.S819_TVSTANDARD.TVS_NTSC : FrameGrabber.S819_TVSTANDARD.TVS_PAL;
             }
@@ -2092,7 +2092,7 @@ namespace app_819_csharp
             // at most one channel shows it from this menu.
             if (this.bMVFlag[devid] == false)
             {
-                for (int i = 0; i < 16; i++)
+                for (int i = 0; i < FrameGrabber.MAX_CHANNELS; i++)
                 {
                     if (this.bMVFlag[i] == true)
                     {
@@ -2166,11 +2166,11 @@ namespace app_819_csharp
         private void videoStatusToolStripMenuItem_Click(object sender, EventArgs e)
         {
             string text = "";
-            for (int i = 0; i < 16; i++)
+            for (int i = 0; i < FrameGrabber.MAX_CHANNELS; i++)
             {
                 int attached;
                 int format;
-                int chan_num = (current_board * 16) + i + 1;
+                int chan_num = (current_board * FrameGrabber.MAX_CHANNELS) + i + 1;
                 FrameGrabber.GetSignalStatus(chan_num, out attached, out format);
                 // The label shows the 0-based panel index, while chan_num is 1-based and counts
                 // across boards.
@@ -2243,7 +2243,7 @@ namespace app_819_csharp
         {
             int devid;
             bool shouldWarn = false;
-            for (devid = 0; devid < 16; devid++)
+            for (devid = 0; devid < FrameGrabber.MAX_CHANNELS; devid++)
             {
                 if (bRec[devid] == true)
                 {

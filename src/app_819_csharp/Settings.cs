@@ -476,14 +476,14 @@ namespace app_819_csharp
             s819chan.psMode.bitrate = trkBitrate.Value;
             if (channel > 0)
             {
-                FrameGrabber.SetMode((devid * 16) + channel, ref s819chan);
-                FrameGrabber.SetMotionSensitivity((devid * 16) + channel, (uint)trkSensitivity.Value);
+                FrameGrabber.SetMode((devid * FrameGrabber.MAX_CHANNELS) + channel, ref s819chan);
+                FrameGrabber.SetMotionSensitivity((devid * FrameGrabber.MAX_CHANNELS) + channel, (uint)trkSensitivity.Value);
             }
             else
             {
-                for (int i = 1; i <= 16; i++)
+                for (int i = 1; i <= FrameGrabber.MAX_CHANNELS; i++)
                 {
-                    FrameGrabber.SetMotionSensitivity((devid * 16) + i, (uint)trkSensitivity.Value);
+                    FrameGrabber.SetMotionSensitivity((devid * FrameGrabber.MAX_CHANNELS) + i, (uint)trkSensitivity.Value);
                 }
             }
         }

@@ -1298,7 +1298,7 @@ namespace app_819_csharp
                 }
                 picBox[devid].Visible = false;
                 
-                if (bOn[(int)p.Tag] == true)
+                if (bOn[devid] == true)
                 {
                     FrameGrabber.StopStreams(hCnode[devid], devid + 1, FrameGrabber.SMASK(FrameGrabber.S819_STREAM_TYPE.STREAM_YUV));
                     p.Invalidate();
@@ -1373,7 +1373,7 @@ namespace app_819_csharp
                 }
                 picBox[devid].Visible = false;
 
-                if (bOn[(int)p.Tag] == true)
+                if (bOn[devid] == true)
                 {
                     FrameGrabber.StopStreams(hCnode[devid], devid + 1, FrameGrabber.SMASK(FrameGrabber.S819_STREAM_TYPE.STREAM_YUV));
                     bOn[devid] = false;
@@ -2225,7 +2225,7 @@ namespace app_819_csharp
                     }
                     picBox[devid].Visible = false;
 
-                    if (bOn[(int)p.Tag] == true)
+                    if (bOn[devid] == true)
                     {
                         FrameGrabber.StopStreams(hCnode[devid], devid + 1, FrameGrabber.SMASK(FrameGrabber.S819_STREAM_TYPE.STREAM_YUV));
                         p.Invalidate();
